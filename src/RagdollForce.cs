@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class RagdollForce : MonoBehaviour {
+	
+	public Vector3 startingVelocity = Vector3.zero;
+
+	// Use this for initialization
+	void Start () {
+		// Every rigidbody in the hierarchy, including this object's own, gets the same velocity
+		// once at Start.
+		Rigidbody[] clones = gameObject.GetComponentsInChildren<Rigidbody>();
+		foreach(Rigidbody r in clones) {
+			r.velocity = startingVelocity;
+		}
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Tips : MonoBehaviour
+{
+	public Text text;
+
+    [TextAreaAttribute]
+	public string[] TipsList;
+
+	private void Start()
+	{
+        // The integer Random.Range excludes its max, so every tip can be picked. An empty list
+        // fails on indexing.
+        text.text = TipsList[Random.Range(0, TipsList.Length)];
+	}
+}

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using AS_SniperKit;
+using static AS_SniperKit;
 using UnityEngine.UI;
-using GameMenuKit.GMK;
+using static GameMenuKit.GMK;
 
 
 /// <summary>

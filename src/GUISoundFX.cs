@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using GameMenuKit.GMK;
+using static GameMenuKit.GMK;
 /// <summary>
 /// RequireComponent makes sure the AudioSource that Start fetches is present.
 /// </summary>

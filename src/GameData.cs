@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using GameMenuKit;
-using AS_SniperKit;
+using static AS_SniperKit;
 
 public class GameData : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using AS_SniperKit;
+using static AS_SniperKit;
 using GameMenuKit;
 
 public class GameHUD : MonoBehaviour

@@ -2,10 +2,10 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using AS_SniperKit;
+using static AS_SniperKit;
 using System.Linq;
 using UnityEngine.UI;
-using GameMenuKit.GMK;
+using static GameMenuKit.GMK;
 
 
 public class GamePlay : MonoBehaviour {

@@ -28,6 +28,9 @@ public static class Host
 	public static void Start(Settings settings)
 	{
 		Engine.Reset();
+		var culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		culture.NumberFormat.CurrencySymbol = "$";
+		CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = culture;
 		PlayerPrefs.FilePath = settings.Prefs;
 		UnityEngine.Random.InitState(settings.Seed);
 		Application.version = settings.Version;
@@ -73,14 +76,14 @@ public static class Host
 		public HostError(string message) : base(message) { }
 	}
 
-	/// <summary>The active object of that name; NAME#K is the K-th of that name.</summary>
+	/// <summary>The active object of that name (a copy's "(Clone)" may be left out); NAME#K is the K-th of that name.</summary>
 	public static GameObject Find(string name)
 	{
 		int k = 1;
 		int hash = name.LastIndexOf('#');
 		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out k)) name = name.Substring(0, hash);
 		else k = 1;
-		return UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == name).Skip(k - 1).FirstOrDefault();
+		return UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == name || g.name == name + "(Clone)").Skip(k - 1).FirstOrDefault();
 	}
 
 	static GameObject Need(string name) => Find(name) ?? throw new HostError("No active object " + name);
@@ -92,9 +95,11 @@ public static class Host
 			MethodInfo m = b.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
 			if (m == null) continue;
 			object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
-			try { m.Invoke(b, values); }
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
-			Engine.Step(1);
+			Engine.Step(1, () =>
+			{
+				try { m.Invoke(b, values); }
+				catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+			});
 			return;
 		}
 		throw new HostError("No method " + method + " with " + args.Length + " argument(s) on " + target.name);
@@ -112,11 +117,18 @@ public static class Host
 
 	static void Set(GameObject target, string value)
 	{
-		if (target.GetComponent<Slider>() is Slider slider) slider.value = float.Parse(value, CultureInfo.InvariantCulture);
-		else if (target.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = bool.Parse(value);
-		else if (target.GetComponent<InputField>() is InputField field) field.text = value;
+		if (target.GetComponent<Slider>() is Slider slider)
+		{
+			float number = float.Parse(value, CultureInfo.InvariantCulture);
+			Engine.Step(1, () => slider.value = number);
+		}
+		else if (target.GetComponent<Toggle>() is Toggle toggle)
+		{
+			bool on = bool.Parse(value);
+			Engine.Step(1, () => toggle.isOn = on);
+		}
+		else if (target.GetComponent<InputField>() is InputField field) Engine.Step(1, () => field.text = value);
 		else throw new HostError(target.name + " is not a slider, toggle or input field");
-		Engine.Step(1);
 	}
 
 	/// <summary>Turns the player's view to the object (the middle of its collider when it has one).</summary>
@@ -128,15 +140,22 @@ public static class Host
 		view.transform.LookAt(c ? c.bounds.center : target.transform.position);
 	}
 
-	/// <summary>The active panels, then every active text, as "path: text".</summary>
+	/// <summary>The active panels, then every active text as "path: text", toggle as "path: on|off", slider and input field as "path: value".</summary>
 	public static string Screen()
 	{
 		var text = new StringBuilder();
 		text.AppendLine("scene: " + Engine.ActiveScene);
+		if (Time.timeScale != 1) text.AppendLine("time scale: " + Time.timeScale.ToString(CultureInfo.InvariantCulture));
 		GameObject menu = GameObject.Find("Mainmenu");
 		if (menu) text.AppendLine("panels: " + string.Join(", ", menu.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name)));
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
 			if (!string.IsNullOrEmpty(t.text)) text.AppendLine(Path(t.transform) + ": " + t.text);
+		foreach (Toggle t in UnityEngine.Object.FindObjectsOfType<Toggle>())
+			text.AppendLine(Path(t.transform) + ": " + (t.isOn ? "on" : "off"));
+		foreach (Slider s in UnityEngine.Object.FindObjectsOfType<Slider>())
+			text.AppendLine(Path(s.transform) + ": " + s.value.ToString(CultureInfo.InvariantCulture));
+		foreach (InputField f in UnityEngine.Object.FindObjectsOfType<InputField>())
+			text.AppendLine(Path(f.transform) + ": " + f.text);
 		return text.ToString();
 	}
 

@@ -117,6 +117,7 @@ public static class Scenes
 			i.UpgradeDes = Label("UpgradeValue", t);
 			i.PurchaseButton = Add<Button>(UI("Buy", t));
 			i.Tog = Add<Toggle>(UI("Use", t));
+			UnityEngine.Events.UnityEventTools.AddObjectPersistentListener<Toggle>(i.Tog.onValueChanged, i.SetUse, i.Tog);
 			i.LevelProgress = Bar(UI("Progress", t));
 			i.MaxUpgrademage = Add<Image>(UI("Max", t, false));
 			i.Star = Add<Image>(UI("Star", t, false));
@@ -154,6 +155,7 @@ public static class Scenes
 		Engine.Prefab(barrelFxPrefab);
 
 		shellPrefab = Obj("Shell");
+		Add<ObjectPool>(shellPrefab);
 		Add<ShellDrop>(shellPrefab, s => s.Sounds = new[] { new AudioClip() });
 		Add<HitSoundFX>(shellPrefab, h => h.Sounds = new[] { new AudioClip() });
 		Add<Rigidbody>(shellPrefab);
@@ -207,7 +209,6 @@ public static class Scenes
 		Add<SocialManager>(game, s => s.HOST = settings.Server);
 		Add<AS_ActionCamera>(game);
 		Add<AS_Environment>(game);
-		Add<CoroutinerInstance>(game);
 
 		GameObject canvas = UI("Canvas", game.transform);
 		Add<Canvas>(canvas);
@@ -244,7 +245,8 @@ public static class Scenes
 				Name = "Gold pack " + i, ID = "iap" + i, Type = UnityEngine.Purchasing.ProductType.Consumable,
 				Price = new[] { "$0.99", "$2.99", "$4.99", "$9.99" }[i - 1], Descript = "Gold for the shop",
 			}).ToArray();
-			m.Preload = UI("Preload", canvas.transform, false);
+			m.Preload = Label("Preload", canvas.transform, "Waiting for the store...").gameObject;
+			m.Preload.SetActive(false);
 			GameObject popup = UI("PurchasePopup", canvas.transform, false);
 			m.Popup = Add<IAPpopup>(popup, p => p.Next = Label("Amount", popup.transform));
 		});
@@ -292,9 +294,9 @@ public static class Scenes
 			l.Accuracy = Label("Accuracy", t);
 			l.LoginButton = UI("Login", t);
 			l.ShareButton = UI("Share", t);
-			l.StampComplete = UI("Complete", t);
-			l.StampFail = UI("Failed", t);
-			l.ButtonImage = UI("Snapshot", t);
+			l.StampComplete = Label("Complete", t, "Day complete").gameObject;
+			l.StampFail = Label("Failed", t, "Day failed").gameObject;
+			l.ButtonImage = Label("Snapshot", t, "Nice shot").gameObject;
 			GameObject captured = UI("Captured", t, false);
 			l.Captured = Add<CapturedImage>(captured, c => c.Picture = Add<RawImage>(UI("Picture", captured.transform)));
 		});
@@ -363,9 +365,9 @@ public static class Scenes
 		GameObject free = UI("FreeGold", m, false);
 		Add<FreeGoldPage>(free, f =>
 		{
-			f.FreeGold1 = UI("Offer1", free.transform);
-			f.FreeGold2 = UI("Offer2", free.transform);
-			f.FreeGold3 = UI("Offer3", free.transform);
+			f.FreeGold1 = Label("Offer1", free.transform, "Free gold").gameObject;
+			f.FreeGold2 = Label("Offer2", free.transform, "Like the game's page: 2500 gold").gameObject;
+			f.FreeGold3 = Label("Offer3", free.transform, "Like the studio's page: 2500 gold").gameObject;
 		});
 	}
 
@@ -392,7 +394,7 @@ public static class Scenes
 		{
 			item.UpgradeValue = 1;
 			item.UpgradeValueMax = 2;
-			item.UpgradeAdd = 0.1f;
+			item.UpgradeAdd = 0.5f;
 			item.PriceMult = 0.5f;
 		}
 		return item;
@@ -421,7 +423,7 @@ public static class Scenes
 			Item("Gold bonus", ItemType.Upgrade, "gbs", 500, 1),
 			Item("Score bonus", ItemType.Upgrade, "sbs", 500, 1),
 			Item("Silencer", ItemType.Item, "sil", 1500, 2),
-			Item("Laser", ItemType.Item, "lsr", 1000, 2),
+			Item("Laser", ItemType.Item, "lsr", 1000, 2, 1),
 		};
 	}
 
@@ -434,7 +436,7 @@ public static class Scenes
 		GameObject bunker = Obj("Bunker");
 		Box(bunker, new Vector3(0, 2, 0), new Vector3(10, 4, 2), "PlayerObject");
 		Add<AudioSource>(bunker);
-		Add<ShieldDamage>(bunker, s => { s.HP = 30; s.SoundHit = new[] { new AudioClip() }; s.DeadObject = barrelFxPrefab; });
+		Add<ShieldDamage>(bunker, s => { s.HP = 250; s.SoundHit = new[] { new AudioClip() }; s.DeadObject = barrelFxPrefab; });
 		Obj("GameTarget").transform.position = new Vector3(0, 0, 1);
 		Obj("GameTarget2").transform.position = new Vector3(0, 0, 150);
 
@@ -453,7 +455,7 @@ public static class Scenes
 
 		// The player on the bunker roof, looking over the field.
 		GameObject player = Obj("Player");
-		player.transform.position = new Vector3(0, 6, -2);
+		player.transform.position = new Vector3(0, 6, 0);
 		GameObject cam = Obj("Camera", player.transform);
 		Camera camera = Add<Camera>(cam);
 		Add<AudioListener>(cam);
@@ -484,6 +486,7 @@ public static class Scenes
 		});
 		GameObject scope = UI("Scope", canvas.transform);
 		var scopeGui = Add<ScopeGUI>(scope, s => s.Scope = Add<Image>(UI("ScopeImage", scope.transform, false)));
+		Label("Reticle", scopeGui.Scope.transform, "-( + )-");
 		GameObject guage = UI("SpecialMeter", hud.transform);
 		Add<UltimateGuage>(guage, u =>
 		{
@@ -506,6 +509,7 @@ public static class Scenes
 			h.ScoreText = Label("Score", hud.transform);
 			h.KillText = Label("Remaining", hud.transform);
 			h.GamePausePanel = UI("Pause", canvas.transform, false);
+			Label("Message", h.GamePausePanel.transform, "Paused");
 			h.GameWinPanel = UI("Win", canvas.transform, false);
 			h.GameOverPanel = UI("Over", canvas.transform, false);
 		});
@@ -519,6 +523,7 @@ public static class Scenes
 			c.Actres = Obj("Actress");
 		});
 		GameObject tutorial = UI("Tutorial", canvas.transform);
+		Label("Hint", tutorial.transform, "Aim with the view, Fire1 shoots, Fire2 zooms the scope.");
 		Add<Tutorial>(tutorial);
 		GameObject tips = UI("Tips", canvas.transform);
 		Add<Tips>(tips, t => { t.text = Label("Tip", tips.transform); t.TipsList = new[] { "Aim for the head.", "Hold your breath to slow time.", "Shoot the barrels." }; });
@@ -570,7 +575,7 @@ public static class Scenes
 		}
 
 		GameObject barrel = Obj("Barrel");
-		barrel.transform.position = new Vector3(6, 0, 40);
+		barrel.transform.position = new Vector3(5, 0, 11);
 		Box(barrel, new Vector3(0, 0.5f, 0), new Vector3(1, 1, 1));
 		Add<ExplosiveObject>(barrel, e => { e.HP = 10; e.Radius = 4; e.FX = barrelFxPrefab; });
 

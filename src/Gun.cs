@@ -39,6 +39,8 @@ public class Gun : MonoBehaviour
 
         nextFireTime = Time.time + FireRate / (1f + ZS.gameData.CooldownReduce);
         Clip--;
+        // Read before the hit: the kill that fills the meter arms the next shot, not this one.
+        bool special = UseSpecialBulelt;
         ZS.gamePlay.Shoot();
 
         Vector3 origin = NormalCamera.transform.position;
@@ -71,7 +73,7 @@ public class Gun : MonoBehaviour
             ZS.gamePlay.Miss();
         }
 
-        if (UseSpecialBulelt)
+        if (special)
         {
             UseSpecialBulelt = false;
             if (SpecialRound)

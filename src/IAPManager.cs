@@ -47,6 +47,10 @@ public class IAPManager : MonoBehaviour, IStoreListener
     void OnDestroy()
     {
         ZS.iap = null;
+        // The store keeps calling the listener it was initialized with, so the next menu's manager
+        // initializes again with itself.
+        m_StoreController = null;
+        m_StoreExtensionProvider = null;
     }
 
 

@@ -53,10 +53,11 @@ public class PopupScript : MonoBehaviour
     }
     public void Accept()
     {
+        // Hidden first, so a prompt the callback opens (the permission chain) stays shown.
+        gameObject.SetActive(false);
+
         if (acceptCallback != null)
             acceptCallback();
-
-        gameObject.SetActive(false);
     }
     public void Cancel()
     {

@@ -48,13 +48,14 @@ namespace UnityEngine
 			foreach (GameObject go in made) WakeOne(go);
 		}
 
-		/// <summary>Runs one frame: Start, FixedUpdate and physics, agents, Update, coroutines, LateUpdate,
-		/// end of frame, then deferred destroys and scene loads.</summary>
-		public static void Step(int frames = 1)
+		/// <summary>Runs frames: the host's UI events (on the first frame), Start, FixedUpdate and physics,
+		/// agents, Update, coroutines, LateUpdate, end of frame, then deferred destroys and scene loads.</summary>
+		public static void Step(int frames = 1, Action events = null)
 		{
 			for (int f = 0; f < frames; f++)
 			{
 				Time.Advance();
+				if (f == 0 && events != null) events();
 				StartPhase();
 				fixedClock += Time.deltaTime;
 				while (fixedClock >= Time.fixedDeltaTime)

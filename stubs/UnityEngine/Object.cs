@@ -164,6 +164,7 @@ namespace UnityEngine
 		static object Remap(object value, Dictionary<Object, Object> map)
 		{
 			if (value is Object o) return o is not null && map.TryGetValue(o, out Object mapped) ? mapped : value;
+			if (value is Events.UnityEventBase e) return e.Copy(x => (Object)Remap(x, map));
 			if (value is Array array)
 			{
 				var copy = (Array)array.Clone();

@@ -37,7 +37,22 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable
 	{
-		public bool isOn { get; set; }
+		bool on;
+		public ToggleEvent onValueChanged = new ToggleEvent();
+
+		// A change calls the wired calls, as a click does.
+		public bool isOn
+		{
+			get => on;
+			set
+			{
+				if (on == value) return;
+				on = value;
+				onValueChanged.Invoke(value);
+			}
+		}
+
+		public class ToggleEvent : Events.UnityEvent<bool> { }
 	}
 
 	public class InputField : Selectable

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -46,7 +47,10 @@ namespace UnityEngine
 		public string text => bytes == null ? string.Empty : Encoding.UTF8.GetString(bytes);
 		// null on success; the status line ("404 Not Found") or the connection failure's message.
 		public string error { get; private set; }
-		public override bool keepWaiting => !done;
+		// Frames run in simulated time: the request is answered from the next frame on, and the first
+		// frame that waits on it then holds until the answer (at most 10 s) comes from the loopback server.
+		readonly int frame = Time.frameCount;
+		public override bool keepWaiting => Time.frameCount == frame || !SpinWait.SpinUntil(() => done, 10000);
 
 		public WWW(string url)
 		{

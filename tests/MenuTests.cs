@@ -202,4 +202,34 @@ public class MenuTests
 		Assert.False(Shown("Tutorial"));
 		Assert.False(string.IsNullOrEmpty(Play.Text("Tips/Tip")));
 	}
+
+	[Fact]
+	public void PreviewerTurnsAndTheHelpersLockTheMouseAndOutliveALoad()
+	{
+		Play.Start();
+		Play.Run("click Mainmenu OpenPanelByName Store", "frames 60");
+		Assert.InRange(Host.Find("GunModel").transform.eulerAngles.y, 0.9f, 1.1f);
+
+		MouseLock.MouseLocked = true;
+		Assert.False(Cursor.visible);
+		Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+		MouseLock.MouseLocked = false;
+		Assert.Equal(CursorLockMode.None, Cursor.lockState);
+
+		int steps = 0;
+		Coroutiner.StartCoroutine(Count(() => steps++));
+		Play.Run("click Mainmenu OpenPanelByName Start", "click Start StartGame", "frames 5");
+		Assert.Equal("Bunker", Engine.ActiveScene);
+		Assert.Equal(5, steps);
+		Assert.False(GameObject.Find("Coroutiner"));
+	}
+
+	static System.Collections.IEnumerator Count(System.Action step)
+	{
+		for (int i = 0; i < 5; i++)
+		{
+			step();
+			yield return null;
+		}
+	}
 }

@@ -30,8 +30,6 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 
-		public void SendMessage(string methodName) => go.SendMessage(methodName);
-
 		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
 
 		public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);

@@ -59,8 +59,6 @@ namespace UnityEngine
 
 		public bool activeInHierarchy => active && !destroyed && (tr.parent == null || tr.parent.gameObject.activeInHierarchy);
 
-		public bool isStatic { get; set; }
-
 		public bool CompareTag(string t) => tag == t;
 
 		internal void SetActiveRaw(bool value) => active = value;
@@ -98,8 +96,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 
-		public Component GetComponent(string type) => components.FirstOrDefault(c => c.Alive && c.GetType().Name == type);
-
 		public Component[] GetComponents(Type type) => components.Where(c => c.Alive && type.IsInstanceOfType(c)).ToArray();
 
 		public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
@@ -119,8 +115,6 @@ namespace UnityEngine
 			found.AddRange(t.gameObject.GetComponents<T>());
 			foreach (Transform child in t) Collect(child, includeInactive, found);
 		}
-
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 
 		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
@@ -151,23 +145,8 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			if (name.Contains('/'))
-			{
-				string[] parts = name.Trim('/').Split('/');
-				foreach (GameObject root in Engine.SceneObjects().Where(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy))
-				{
-					Transform found = root.transform.Find(string.Join("/", parts.Skip(1)));
-					if (parts.Length == 1) return root;
-					if (found && found.gameObject.activeInHierarchy) return found.gameObject;
-				}
-				return null;
-			}
 			return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-
-		public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-
-		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
 
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 	}

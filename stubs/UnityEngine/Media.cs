@@ -33,15 +33,10 @@ namespace UnityEngine
 
 		Dictionary<string, object> Parameters => parameters ??= new Dictionary<string, object>();
 
-		T Get<T>(string name) => Parameters.TryGetValue(name, out object v) && v is T t ? t : default;
-
 		public void SetTrigger(string name) => Parameters[name] = true;
 		public void SetBool(string name, bool value) => Parameters[name] = value;
 		public void SetFloat(string name, float value) => Parameters[name] = value;
 		public void SetInteger(string name, int value) => Parameters[name] = value;
-		public bool GetBool(string name) => Get<bool>(name);
-		public float GetFloat(string name) => Get<float>(name);
-		public int GetInteger(string name) => Get<int>(name);
 	}
 
 	public class ParticleSystem : Component

@@ -17,8 +17,6 @@ namespace UnityEngine
 
 		public virtual string name { get => objectName; set => objectName = value; }
 
-		public int GetInstanceID() => id;
-
 		internal bool Alive => !destroyed;
 
 		public static bool operator ==(Object a, Object b)
@@ -45,11 +43,6 @@ namespace UnityEngine
 		{
 			if (!obj) return;
 			Engine.ScheduleDestroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if (obj) Engine.DestroyNow(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)
@@ -85,21 +78,17 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => CloneOf(original, position, rotation, parent);
 
-		public static Object Instantiate(Object original, Transform parent) => CloneOf(original, null, null, parent);
-
 		public static T Instantiate<T>(T original) where T : Object => (T)CloneOf(original, null, null, null);
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)CloneOf(original, position, rotation, null);
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)CloneOf(original, position, rotation, parent);
 
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)CloneOf(original, null, null, parent);
-
 		static Object CloneOf(Object original, Vector3? position, Quaternion? rotation, Transform parent)
 		{
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-			if (source == null) return original.CloneAsset();
+			if (source == null) throw new ArgumentException("Only game objects and components are instantiated here.");
 
 			var map = new Dictionary<Object, Object>();
 			GameObject copy = Engine.Deferred(() => CopyHierarchy(source, map));
@@ -111,15 +100,6 @@ namespace UnityEngine
 			if (rotation.HasValue) copy.transform.rotation = rotation.Value;
 			Engine.Wake(copy);
 			return original is GameObject ? copy : map[original];
-		}
-
-		internal virtual Object CloneAsset() => (Object)MemberwiseCloneWithNewId();
-
-		object MemberwiseCloneWithNewId()
-		{
-			var o = (Object)MemberwiseClone();
-			typeof(Object).GetField("id", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, ++nextId);
-			return o;
 		}
 
 		static GameObject CopyHierarchy(GameObject source, Dictionary<Object, Object> map)

@@ -5,7 +5,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public RenderTexture targetTexture { get; set; }
-		public float fieldOfView { get; set; } = 60f;
 
 		public void Render() { }
 	}
@@ -74,7 +73,6 @@ namespace UnityEngine
 
 		public byte[] EncodeToJPG() => new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 };
 
-		public byte[] EncodeToPNG() => new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A };
 	}
 
 	public class RenderTexture : Texture

@@ -101,12 +101,6 @@ namespace UnityEngine
 			set => rotation = Quaternion.Euler(value);
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get => localRotation.eulerAngles;
-			set => localRotation = Quaternion.Euler(value);
-		}
-
 		public Vector3 forward
 		{
 			get => rotation * Vector3.forward;
@@ -126,8 +120,6 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
 		}
 
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-
 		public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(position, rotation, lossyScale);
 
 		public void LookAt(Vector3 worldPosition)
@@ -135,8 +127,6 @@ namespace UnityEngine
 			Vector3 dir = worldPosition - position;
 			if (dir.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(dir);
 		}
-
-		public void LookAt(Transform target) => LookAt(target.position);
 
 		public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
 	}

@@ -40,11 +40,6 @@ namespace UnityEngine
 			return rect;
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
-
 		void Attach(Component c)
 		{
 			c.gameObject = this;

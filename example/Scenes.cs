@@ -71,7 +71,9 @@ public static class Scenes
 		ragdoll.Head = Obj("Head", ragdollPrefab.transform);
 		ragdoll.HeadFX = Obj("HeadFX", ragdollPrefab.transform, false);
 		Add<ParticleSystem>(ragdoll.HeadFX);
-		Add<RagdollBonus>(ragdollPrefab, b => { b.MoneyPlus = 5; b.BonusFX = Obj("BonusFX", ragdollPrefab.transform, false); });
+		Add<RagdollBonus>(ragdollPrefab, b => { b.MoneyPlus = 5; b.BonusFX = Engine.Prefab(Add<ObjectPool>(Obj("BonusFX")).gameObject); });
+		// The body lies low: just above the ground, and under the zombies' attack ray (0.2 up).
+		Box(ragdollPrefab, new Vector3(0, 0.1f, 0), new Vector3(0.6f, 0.15f, 1.6f));
 		Engine.Prefab(ragdollPrefab);
 
 		corpsePrefab = Engine.Prefab(Obj("Corpse"));
@@ -159,6 +161,7 @@ public static class Scenes
 		Add<ShellDrop>(shellPrefab, s => s.Sounds = new[] { new AudioClip() });
 		Add<HitSoundFX>(shellPrefab, h => h.Sounds = new[] { new AudioClip() });
 		Add<Rigidbody>(shellPrefab);
+		Box(shellPrefab, Vector3.zero, new Vector3(0.05f, 0.05f, 0.15f));
 		Add<TorqueForce>(shellPrefab);
 		Engine.Prefab(shellPrefab);
 
@@ -560,7 +563,7 @@ public static class Scenes
 			{
 				GameObject s = Obj("Soldier" + (i + 1), over.transform);
 				s.transform.position = new Vector3(x, 4, 0);
-				Add<Rigidbody>(Obj("Bip001 Pelvis", s.transform));
+				Obj("Bip001 Pelvis", s.transform);
 				return Add<SolderDead>(s, d => d.DeadBody = deadSoldierPrefab);
 			}).ToArray();
 		});

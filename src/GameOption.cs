@@ -75,8 +75,6 @@ public class GameOption : MonoBehaviour
         // The action cam flag is stored as 1 or 0 because preferences have no bool type.
         PlayerPrefs.SetInt("AC", tmpProp);
 
-        // RagDuration and ActionCam controls are not reset here, so Update copies their old values
-        // back into GameData on the next frame.
         if (AimControl)
         {
             AimControl.value = ZS.gameData.AimSensitivity;
@@ -88,6 +86,14 @@ public class GameOption : MonoBehaviour
         if (SoundMusic)
         {
             SoundMusic.value = ZS.gameData.MusticVolume;
+        }
+        if (RagDuration)
+        {
+            RagDuration.value = ZS.gameData.RagdollDuration;
+        }
+        if (ActionCam)
+        {
+            ActionCam.isOn = ZS.gameData.ActionCamEnable;
         }
      
     }

@@ -39,6 +39,8 @@ public class Gun : MonoBehaviour
 
         nextFireTime = Time.time + FireRate / (1f + ZS.gameData.CooldownReduce);
         Clip--;
+        Light flash = GetComponentInChildren<Light>();
+        if (flash) flash.intensity = 1f;
         // Read before the hit: the kill that fills the meter arms the next shot, not this one.
         bool special = UseSpecialBulelt;
         ZS.gamePlay.Shoot();

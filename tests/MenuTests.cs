@@ -131,8 +131,8 @@ public class MenuTests
 		Assert.Contains("Canvas/Mainmenu/Option/ActionCam: off", Host.Screen());
 		Assert.Contains("Canvas/Mainmenu/Option/PlayerName: Zed", Host.Screen());
 
-		Play.Run("click Option Reset");
-		Assert.Equal((1f, 1f, 1f), (data.AimSensitivity, data.SFXVolume, data.MusticVolume));
+		Play.Run("click Option Reset", "frames 1");
+		Assert.Equal((1f, 1f, 1f, 60f, true), (data.AimSensitivity, data.SFXVolume, data.MusticVolume, data.RagdollDuration, data.ActionCamEnable));
 		Assert.Contains("Canvas/Mainmenu/Option/MusicVolume: 1", Host.Screen());
 		Play.Start(settings);
 		data = ZS.gameData;

@@ -98,7 +98,7 @@ public class RoundTests
 		ZS.gameData.Day = 4;
 		Game.EnemySpawnManager.SpawnDelay = 1;
 		Object.FindObjectOfType<ShieldDamage>().HP = 10;
-		Play.Run("frames 1560");
+		Play.Run("frames 1620");
 		Assert.Null(GameObject.Find("Bunker"));
 		Assert.False(Game.Player.gameObject.activeSelf);
 		Assert.Equal("The bunker has fallen", Play.Text("OverPanel/Message"));
@@ -243,6 +243,7 @@ public class RoundTests
 		Play.StartRound();
 		ZS.gameData.MusticVolume = 0.25f;
 		Object.Destroy(GameObject.Find("Supply"));
+		Object.FindObjectOfType<PopObject>().Objects[0].GetComponent<ShellDrop>().ParticleHit = new GameObject("ShellHit");
 		Play.Run("aim Barrel", "frames 60");
 		GameObject[] shells = Object.FindObjectsOfType<ShellDrop>().Select(s => s.gameObject).ToArray();
 		Assert.Equal(2, shells.Length);
@@ -261,17 +262,19 @@ public class RoundTests
 		Assert.InRange(GameObject.Find("Flag").transform.eulerAngles.z, 0.5f, 30f);
 		Assert.NotEqual(swing, GameObject.Find("Flag").transform.eulerAngles.z);
 		Assert.DoesNotContain(Object.FindObjectsOfType<ObjectPool>(), p => p.Active && p.GetComponent<ShellDrop>());
+		Assert.NotEqual(0, Count("ShellHit(Clone)"));
 		Assert.True(Object.FindObjectOfType<RespawnObject>().ObjectSpawner[0].transform.position.y > 15);
 		Assert.True(GameObject.Find("Blocker1"));
 		Assert.False(GameObject.Find("Blocker2"));
 
-		// A ragdoll that flew fast pays a bonus when it lands (the stand-in raises no collisions).
-		GameObject ragdollPrefab = Object.FindObjectOfType<EnemySpawner>().Objectman[0].GetComponent<DamageManager>().DeadRagdoll;
-		GameObject ragdoll = ZS.pool.Instantiate(ragdollPrefab, new Vector3(0, 10, 30), Quaternion.identity, 60);
-		ragdoll.GetComponent<Rigidbody>().velocity = new Vector3(0, -25, 0);
-		Play.Run("frames 1");
-		ragdoll.SendMessage("OnCollisionEnter", new Collision());
-		ragdoll.SendMessage("OnCollisionEnter", new Collision());
-		Assert.Equal(10, Game.MoneyBonus);
+		// The barrel's blast throws the ragdoll beside it at 12.5 m/s: it pays once, when it lands.
+		Zombie(6, 11).ApplyDamage(200, "Body");
+		Play.Run("aim Barrel", "press Fire1");
+		// The shot lit the muzzle flash again.
+		Assert.InRange(Game.Player.CurrentGun.GetComponentInChildren<Light>().intensity, 0.9f, 1f);
+		Play.Run("frames 100");
+		Assert.Equal(0, Game.MoneyBonus);
+		Play.Run("frames 140");
+		Assert.Equal((5, 1), (Game.MoneyBonus, Count("BonusFX(Clone)")));
 	}
 }

@@ -1,7 +1,8 @@
-// Stand-in for the Unity engine (physics): ray and sphere tests against the world-space axis-aligned
-// bounds of the enabled colliders, and rigidbodies whose forces change velocity; no gravity, no contacts.
+// Stand-in for the Unity engine (physics): ray, sphere and contact tests against the world-space
+// axis-aligned bounds of the enabled colliders; rigidbodies fall, and stop where they start to touch.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -88,6 +89,7 @@ namespace UnityEngine
 		public bool isKinematic;
 		public float mass = 1f;
 		public bool useGravity = true;
+		[NonSerialized] internal HashSet<Collider> contacts = new HashSet<Collider>();
 
 		static Vector3 Change(Vector3 f, float mass, ForceMode mode)
 		{
@@ -205,12 +207,33 @@ namespace UnityEngine
 
 		internal static void Step(float dt)
 		{
+			List<Collider> all = Colliders().ToList();
 			foreach (GameObject go in Engine.SceneObjects())
 			{
 				if (!go.activeInHierarchy) continue;
 				foreach (Rigidbody rb in go.GetComponents<Rigidbody>())
-					if (!rb.isKinematic && rb.velocity != Vector3.zero) rb.transform.position += rb.velocity * dt;
+				{
+					if (rb.isKinematic) continue;
+					if (rb.useGravity) rb.velocity += new Vector3(0f, -9.81f, 0f) * dt;
+					if (rb.velocity == Vector3.zero) continue;
+					Vector3 move = rb.velocity * dt;
+					Bounds[] own = go.GetComponents<Collider>().Where(c => c.enabled).Select(c => c.bounds).ToArray();
+					List<Collider> touched = all.Where(c => c.gameObject != go && own.Any(b => !Touch(b, c.bounds) && Touch(new Bounds(b.center + move, b.size), c.bounds))).ToList();
+					if (touched.Count == 0)
+					{
+						rb.transform.position += move;
+						rb.contacts.Clear();
+						continue;
+					}
+					// Each new contact is told once; the body stops there.
+					rb.velocity = Vector3.zero;
+					foreach (Collider c in touched)
+						if (rb.contacts.Add(c)) go.SendMessage("OnCollisionEnter", new Collision(), SendMessageOptions.DontRequireReceiver);
+				}
 			}
 		}
+
+		static bool Touch(Bounds a, Bounds b) =>
+			a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.y <= b.max.y && a.max.y >= b.min.y && a.min.z <= b.max.z && a.max.z >= b.min.z;
 	}
 }

@@ -61,7 +61,8 @@ public class ArchivementManager : MonoBehaviour {
                 if (archive.Type == ArchivementType.Ingame && archive.isClaimed)
                 {
                     archive.isClaimed = false;
-                    ZS.gameData.ActionArchivement.AddActionAchivement(id);
+                    if (ZS.gameData.ActionArchivement)
+                        ZS.gameData.ActionArchivement.AddActionAchivement(id);
                     return true;
                 }
             }
@@ -98,7 +99,8 @@ public class ArchivementManager : MonoBehaviour {
                 if (archive.Type == ArchivementType.Ingame && archive.isClaimedTmp)
                 {
                     archive.isClaimedTmp = false;
-                    ZS.gameData.ActionArchivement.AddActionAchivement(id);
+                    if (ZS.gameData.ActionArchivement)
+                        ZS.gameData.ActionArchivement.AddActionAchivement(id);
                     return true;
                 }
             }

@@ -99,9 +99,9 @@ public class AutoNiceShot : MonoBehaviour {
         float distance = Vector3.Distance(position, campos);
 
         RaycastHit hit;
-        if (Physics.Raycast(campos, invertdir, out hit,distance) )
+        if (Physics.Raycast(position, invertdir, out hit,distance) )
         {
-            transform.position = hit.point - dir * 0.01f;
+            transform.position = hit.point + dir * 0.01f;
         }
 
         Focus.transform.position = position;

@@ -42,7 +42,7 @@ public class CombineMesh : MonoBehaviour {
             mats = meshFilters[i].gameObject.GetComponent<MeshRenderer>().materials;
             meshFilters[i].gameObject.SetActive(false);
        }
-       finalMesh.CombineMeshes (combine);
+       finalMesh.CombineMeshes (System.Array.FindAll(combine, c => c.mesh != null));
  
         //-- Set the Mesh Filter
        GetComponent<MeshFilter>().sharedMesh = finalMesh;

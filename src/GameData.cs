@@ -161,9 +161,7 @@ public class GameData : MonoBehaviour
         HighKill = PlayerPrefs.GetInt("HighKill");
         HighScore = PlayerPrefs.GetInt("HighScore");
         MoneyEncrypt = PlayerPrefs.GetString("Money");
-        // Accuracy is written with SetFloat but read with GetInt, so this reads the int default of
-        // zero rather than the saved float.
-        AccuracySave = PlayerPrefs.GetInt("Accuracy");
+        AccuracySave = PlayerPrefs.GetFloat("Accuracy");
         ShootCountSave = PlayerPrefs.GetInt("ShootCount");
         HitCountSave = PlayerPrefs.GetInt("HitCount");
         Exp = PlayerPrefs.GetFloat("EXP");

@@ -96,7 +96,7 @@ public class GamePlay : MonoBehaviour {
 			Player.CurrentGun.Clip = Player.CurrentGun.ClipSize;
 				
 			//Setting Recoil + Scope
-			Player.CurrentGun.KickPower *= 1f+ (1f * ZS.gameData.RecoilReduce);
+			Player.CurrentGun.KickPower /= 1f+ (1f * ZS.gameData.RecoilReduce);
 
 			Player.CurrentGun.scopeHUD = ScopeHUD;
 			ScopeHUD.GunCam = Player.CurrentGun.NormalCamera;	

@@ -9,7 +9,7 @@ public class HUDFXmanager : MonoBehaviour
 
 	public AudioSource audiosource;
 	private float timeTmp;
-	private float pitch;
+	private float pitch = 1.0f;
 
 	public GameObject Hited;
 	private float hittimeTmp;

@@ -96,7 +96,7 @@ public class ItemInstance : MonoBehaviour
 					Star.gameObject.SetActive(false);
 				}
 
-				if(Tog.isOn != Item.isUsed)
+				if(Tog && Tog.isOn != Item.isUsed)
 				{
 					Tog.isOn = Item.isUsed; 
 				}

@@ -52,14 +52,12 @@ public class ItemLoader : MonoBehaviour
 				{
 					Audio.PlayOneShot(SoundCantBuy);
 				}
+			}
 
-				GameObject go = GameObject.Find("Mainmenu");
-				if(go)
-				{
-					go.GetComponent<GameMenuKit.PanelsManager>().OpenPanelByName("IAP");
-				}
-
-				
+			GameObject go = GameObject.Find("Mainmenu");
+			if(go)
+			{
+				go.GetComponent<GameMenuKit.PanelsManager>().OpenPanelByName("IAP");
 			}
  		}
 		    
@@ -113,7 +111,7 @@ public class ItemLoader : MonoBehaviour
 				{
 					if(ZS.itemManager.Items[i].Require == 1 && ZS.itemManager.CheckAllUpgrade() == false)
 					{
-						break;
+						continue;
 					}
 					
 					//--- If the item require an other => check it---//

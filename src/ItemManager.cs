@@ -148,7 +148,7 @@ public class ItemManager : MonoBehaviour
                 str1 = str1 + "0,";
             }
 
-            str2 = str2 + Items[i].UpgradeValue + ",";
+            str2 = str2 + Items[i].UpgradeValue.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
             str3 = str3 + Items[i].PriceAdd + ",";
         }
 
@@ -189,7 +189,7 @@ public class ItemManager : MonoBehaviour
                 }
 
                 // A failed parse stores 0 in the field.
-                float.TryParse(listUpgradeValue[i], out Items[i].UpgradeValue);
+                float.TryParse(listUpgradeValue[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out Items[i].UpgradeValue);
                 int.TryParse(listPriceAdd[i], out Items[i].PriceAdd);
             }
         }

@@ -27,6 +27,7 @@ public class ItemSpawner : MonoBehaviour
         if (Time.time > timetemp + TimeSpawn)
         {
             timetemp = Time.time;
+            Spawn();
         }
     }
 

@@ -81,12 +81,12 @@ public class LandingPage : MonoBehaviour
 
         // Distance bonuses come after the gold rate, so they are not scaled, and they stack: over
         // 80 adds 230.
-        if (ZS.gameData.MaxDistance > 50)
+        if (ZS.gameData.MaxDistanceOnce > 50)
         {
             MoneyAdding += 80;
         }
 
-        if (ZS.gameData.MaxDistance > 80)
+        if (ZS.gameData.MaxDistanceOnce > 80)
         {
             MoneyAdding += 150;
         }

@@ -27,7 +27,7 @@ public class LaserPointer : MonoBehaviour
         {
             if (PointerObject)
             {
-                PointerObject.SetActive(ZS.gameData.LaserPoint);
+                PointerObject.SetActive(!ZS.gameData || ZS.gameData.LaserPoint);
                 // Pulled 0.2 units back toward the sight and turned to face it, so it is not
                 // buried in the surface.
                 PointerObject.transform.position = hit.point - (transform.forward * 0.2f);

@@ -38,7 +38,8 @@ public class LevelPanel : MonoBehaviour
         // lvTmp starts at 0, so this also fires on the first frame unless Level is 0.
         if(lvTmp != ZS.gameData.Level)
         {
-            LvBar.ResetWidth();
+            if (LvBar)
+                LvBar.ResetWidth();
 
             if (Audio)
             {

@@ -101,10 +101,10 @@ public class ScoreManager : MonoBehaviour
         ZS.social.SendEncrypt(ZS.social.HOST + "/ZS/getscore.php", content, (response) => {
             Debug.Log("Load score board : " + response);
 
+            IsLoadingScore = false;
+
             if (response != "Could not resolve host: www.scoreboard-host.example" && response != "404 Not Found")
             {
-
-                IsLoadingScore = false;
 
                 XMLInStream inStream = new XMLInStream(response);
 
@@ -129,7 +129,7 @@ public class ScoreManager : MonoBehaviour
                     {
                         entryStream.Content("RANK", out currentRank);
 
-                        if (currentRank <= 10 && Players[count].SCORE > 0)
+                        if (currentRank <= 10 && System.Array.Exists(Players, p => p.UID == ZS.social.PlayerId && p.SCORE > 0))
                         {
                             ZS.archivement.GetUnlocking("ar31");
                         }
@@ -153,6 +153,9 @@ public class ScoreManager : MonoBehaviour
 
     public void SortPlayers()
     {
+        if (Players == null)
+            return;
+
         List<PlayerScoreData> ScoreTmp = new List<PlayerScoreData>();
 
         for (int i = 0; i < Players.Length - 1; i++)

@@ -18,6 +18,9 @@ public class SocialLoader : MonoBehaviour {
 	// Update is called once per frame
 	public void Update () {
 
+		if(!ZS.social || !ZS.social.ScoreManager)
+			return;
+
 		// The list is rebuilt once per new score list, then the flag is cleared so it is not
 		// rebuilt every frame.
 		if(ZS.social.ScoreManager.IsNewList)
@@ -98,7 +101,7 @@ public class SocialLoader : MonoBehaviour {
 	{
 		// When any of these is missing, this returns without clearing, so the old rows stay
 		// visible.
-		if(Canvas == null || itemInstance == null || ZS.social.ScoreManager == null || ZS.social.ScoreManager.Players == null)
+		if(Canvas == null || itemInstance == null || !ZS.social || ZS.social.ScoreManager == null || ZS.social.ScoreManager.Players == null)
 			return;
 		
 		ClearCanvas();

@@ -292,8 +292,9 @@ public class SocialManager : MonoBehaviour
         {
             scoresList = (List<object>)tmp;
             // Only the first entry of "data" is checked, on the assumption that /me/score returns
-            // the player's own entry first. An empty list throws here.
-            var scoreInfo = (Dictionary<string, object>)scoresList[0];
+            // the player's own entry first. An empty list (no score posted yet) counts as a score of 0.
+            var scoreInfo = scoresList.Count > 0 ? (Dictionary<string, object>)scoresList[0]
+                : new Dictionary<string, object> { ["user"] = new Dictionary<string, object> { ["id"] = AccessToken.CurrentAccessToken.UserId, ["name"] = PlayerName } };
             var user = (Dictionary<string, object>)scoreInfo["user"];
             string uid = (string)user["id"];
             string userName = (string)user["name"];
@@ -448,7 +449,7 @@ public class SocialManager : MonoBehaviour
                         ()=> {
                             // After a fresh login, publish_actions is normally not yet granted, so
                             // this recursion only happens when the read login already carried it.
-                            if (AccessToken.CurrentAccessToken.Permissions.Contains("publish_actions"))
+                            if (FB.IsLoggedIn && AccessToken.CurrentAccessToken.Permissions.Contains("publish_actions"))
                             { 
                                  ShareImage(image);                           
                             }
@@ -518,7 +519,7 @@ public class SocialManager : MonoBehaviour
                 () => {
                     PromptForLogin(
                         () => {
-                            if (AccessToken.CurrentAccessToken.Permissions.Contains("publish_actions"))
+                            if (FB.IsLoggedIn && AccessToken.CurrentAccessToken.Permissions.Contains("publish_actions"))
                             {
                                 ShareScreenshot();
                             }
@@ -553,6 +554,7 @@ public class SocialManager : MonoBehaviour
 
 
             byte[] bytes = tex.EncodeToJPG();
+            Destroy(tex);
             WWWForm wwwForm = new WWWForm();
             wwwForm.AddBinaryData("image", bytes, "InteractiveConsole.jpg");
             wwwForm.AddField("message", "Zombie's Day http://www.studio-site.example/ZS/"
@@ -606,8 +608,8 @@ public class SocialManager : MonoBehaviour
         if (ScoreManager == null)
             return;
 
-        // Every path below has to clear IsLoadingScore, whether by a failed permission, not being
-        // logged in, or GetScoresCallback.
+        // Every path below has to clear IsLoadingScore, whether by a declined or failed permission,
+        // not being logged in, or GetScoresCallback.
         ScoreManager.IsLoadingScore = true;
 
         if (ZS.social.IsFBLogedIn())
@@ -638,7 +640,11 @@ public class SocialManager : MonoBehaviour
                             }
                         });
                     },
-                    null
+                    () =>
+                    {
+                        ScoreManager.IsLoadingScoreFail = false;
+                        ScoreManager.IsLoadingScore = false;
+                    }
                     );
 
             }

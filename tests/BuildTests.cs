@@ -12,6 +12,7 @@ public class BuildTests
 		ZS.gameData.AddKill(7);
 		ZS.gameData.Day = 4;
 		ZS.gameData.Level = 3;
+		ZS.gameData.AccuracySave = 75.5f;
 		ZS.gameData.Save();
 		Assert.DoesNotContain("1234", File.ReadAllText(settings.Prefs));
 
@@ -20,6 +21,7 @@ public class BuildTests
 		Assert.Equal(7, ZS.gameData.GetAllKill());
 		Assert.Equal(4, ZS.gameData.Day);
 		Assert.Equal(3, ZS.gameData.Level);
+		Assert.Equal(75.5f, ZS.gameData.AccuracySave);
 
 		PlayerPrefs.SetString("Money", "not a cipher");
 		Play.Start(settings);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using GameMenuKit;
 using UnityEngine;
@@ -39,15 +40,17 @@ public class EconomyTests
 			Data.MaxComboOnce = 5;
 			Data.MoneyBonus = 30;
 			Data.MaxDistance = 90;
+			Data.MaxDistanceOnce = 60;
 			Data.ShootCountOnce = 8;
 			Data.HitCountOnce = 6;
 			Data.ScoreSaveOnce = 1234;
 			Data.IsGameComplete = true;
 		});
 
-		// (20 + 10 x 5 + 30) x 1.25 at level 25, then 80 + 150 for a shot over 80 m.
-		Assert.Equal("$355", Play.Text("Landing/Reward"));
-		Assert.Equal(355, Data.Money);
+		// (20 + 10 x 5 + 30) x 1.25 at level 25, then 80 for this round's shot over 50 m (not the best
+		// of all rounds, 90 m).
+		Assert.Equal("$205", Play.Text("Landing/Reward"));
+		Assert.Equal(205, Data.Money);
 		Assert.Equal("75 %", Play.Text("Landing/Accuracy"));
 		Assert.Equal("1,234", Play.Text("Landing/Score"));
 		Assert.Equal("20", Play.Text("Landing/Kills"));
@@ -56,8 +59,8 @@ public class EconomyTests
 		Assert.False(Shown("Snapshot"));
 
 		Play.Run("click Mainmenu OpenPanelByName Start", "click Mainmenu OpenPanelByName Landing", "frames 2");
-		Assert.Equal(355, Data.Money);
-		Assert.Equal("355", Data.aes.Decrypt(PlayerPrefs.GetString("Money")));
+		Assert.Equal(205, Data.Money);
+		Assert.Equal("205", Data.aes.Decrypt(PlayerPrefs.GetString("Money")));
 	}
 
 	[Fact]
@@ -94,7 +97,7 @@ public class EconomyTests
 		Play.Run("click ItemRow#2 Purchase", "click Store ChooseStore 0");
 		Assert.Equal(new[] { "M24", "Barrett", "Dragunov" }, Rows());
 
-		// Laser (Require 1) and what follows it wait for every upgrade at its max.
+		// Laser (Require 1) waits for every upgrade at its max.
 		Play.Run("click Store ChooseStore 2");
 		Assert.Equal(new[] { "Silencer" }, Rows());
 		foreach (ItemData up in ZS.itemManager.Items.Where(i => i.Type == ItemType.Upgrade))
@@ -137,6 +140,16 @@ public class EconomyTests
 		Assert.Equal(500, Item("Damage").PriceAdd);
 		Assert.Equal(0, Data.Money);
 		Assert.Equal(1000, Data.Exp);
+
+		// Under a locale with a decimal comma, a half step is saved and read back the same.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("") { NumberFormat = { NumberDecimalSeparator = "," } };
+		Data.AddMoney(500);
+		Assert.True(ZS.itemManager.PurchseItem(Item("Clip size")));
+		Play.Start(settings);
+		CultureInfo.CurrentCulture = culture;
+		Assert.Equal(1.5f, Item("Clip size").UpgradeValue);
+		Assert.Equal(1f, Item("Cooldown").UpgradeValue);
 	}
 
 	[Fact]
@@ -178,6 +191,9 @@ public class EconomyTests
 		Gun gun = ZS.gamePlay.Player.CurrentGun;
 		Assert.Equal("Barrett", gun.name);
 		Assert.Equal(4 + 15, gun.ClipSize);
+		// The recoil upgrade lowers the kick.
+		Assert.Equal(1f / (1f + Data.RecoilReduce), gun.KickPower);
+		Assert.True(gun.KickPower < 1f);
 		ExplosiveObject barrel = Host.Find("Barrel").GetComponent<ExplosiveObject>();
 		Play.Run("aim Barrel", "press Fire1");
 		// 200 x (1 + 1.5) from a barrel of 10.
@@ -240,6 +256,17 @@ public class EconomyTests
 		Assert.True(Showing("Achievement Reward + $500"));
 		Assert.False(Shown("Badge"));
 
+		// An in-game achievement is earned again once claimed, with or without a pop-up display.
+		Archivement again = ZS.archivement.GetArchivement("ar16");
+		again.Type = ArchivementType.Ingame;
+		Data.ActionArchivement = null;
+		ZS.archivement.SetTmp();
+		Assert.True(ZS.archivement.GetUnlockingTmp("ar16"));
+		Assert.True(ZS.archivement.GetUnlocking("ar16"));
+		Assert.False(again.isClaimed);
+		again.isClaimed = true;
+		again.Type = ArchivementType.History;
+
 		Play.Start(settings);
 		Archivement killer = ZS.archivement.GetArchivement("ar16");
 		Assert.True(killer.Unlocked && killer.isClaimed);
@@ -253,12 +280,18 @@ public class EconomyTests
 	{
 		Play.Start();
 		Data.AddMoney(5000);
+		// The panel's bar is optional: without it the panel still follows the levels.
+		LevelPanel panel = Object.FindObjectOfType<LevelPanel>();
+		ValueBar bar = panel.LvBar;
+		panel.LvBar = null;
 		Assert.True(ZS.itemManager.PurchseItem(Item("Barrett")));
 		Assert.Equal(5000, Data.Exp);
 
 		// 1400 at level 1, then 2800: one level each 0.8 s.
 		Play.Run("frames 65");
 		Assert.Equal(2, Data.Level);
+		Assert.False(Play.Logged("LevelPanel"));
+		panel.LvBar = bar;
 		Assert.True(Showing(" Level up! 2"));
 		Assert.True(Showing("Money bonus +2%"));
 		Play.Run("frames 50");

@@ -127,6 +127,10 @@ public class OnlineTests : IDisposable
 		int score = ZS.gameData.ScoreSaveOnce;
 		Assert.True(score > 0);
 		Assert.True(server.Received("updatescore.php [dev-a," + SystemInfo.deviceName + "," + score + "]"));
+		// Ranked first with a score: the top-ten achievement.
+		Assert.True(server.Received("getscore.php [dev-a,5,]", 2));
+		Play.Run("frames 2");
+		Assert.True(ZS.archivement.GetArchivement("ar31").Unlocked);
 
 		Play.Start(Player("dev-b", server.Url));
 		Play.Run("click Mainmenu OpenPanelByName Option", "set PlayerName Bob", "click Option SaveSetting",
@@ -160,12 +164,22 @@ public class OnlineTests : IDisposable
 		Assert.Null(Host.Find("Loading"));
 		Assert.Null(Host.Find("Popup"));
 		Assert.True(Play.Logged("Version Check:"));
+		Assert.False(Play.Logged("Exception"));
 
+		// A "404 Not Found" answer ends the load too, so a retry asks again.
 		server = new Server();
+		ZS.social.HOST = server.Url + "/old";
+		Play.Run("click Leaderboard Retry", "frames 2");
+		Assert.True(server.Received("/old/ZS/getscore.php [dev-n,5,all] -> 404"));
 		ZS.social.HOST = server.Url;
 		Play.Run("click Leaderboard Retry", "frames 2");
-		Assert.True(server.Received("getscore.php [dev-n,5,all]"));
+		Assert.True(server.Received("getscore.php [dev-n,5,all]", 2));
 		Assert.Null(Host.Find("Reload"));
+
+		// Without its score manager the leaderboard panel waits and does not fail.
+		UnityEngine.Object.Destroy(ZS.social.ScoreManager.gameObject);
+		Play.Run("frames 2");
+		Assert.False(Play.Logged("Exception"));
 	}
 
 	[Fact]
@@ -185,6 +199,15 @@ public class OnlineTests : IDisposable
 		Play.Run("click Mainmenu OpenPanelByName Stat", "click Stat FacebookLogin");
 		Assert.True(FB.IsLoggedIn);
 		Assert.True(Host.Find("Stat").transform.Find("Share").gameObject.activeSelf);
+
+		// Declining the games-activity permission ends the friends' score load.
+		FB.LogOut();
+		FB.LogInWithReadPermissions(new List<string> { "public_profile" });
+		Play.Run("frames 3", "click Mainmenu OpenPanelByName Leaderboard", "click Leaderboard LoadFacebookScore");
+		Assert.Equal("Prompting for Games Activity Permissions for read Scores", Play.Text("Popup/Message"));
+		Assert.True(ZS.social.ScoreManager.IsLoadingScore);
+		Play.Run("click Popup Cancel");
+		Assert.False(ZS.social.ScoreManager.IsLoadingScore);
 	}
 
 	[Fact]
@@ -219,7 +242,16 @@ public class OnlineTests : IDisposable
 	public void SharingAsksToLogInThenForPublishingAndPosts()
 	{
 		Play.Start(Player("dev-s"));
-		Play.Run("click Mainmenu OpenPanelByName Stat", "click Stat ShareScore");
+		// The player cancels the login dialog: nothing is shared and nothing fails.
+		FB.CancelLogin = true;
+		Play.Run("click Mainmenu OpenPanelByName Stat", "click Stat ShareScore", "click Popup Accept", "click Popup Accept");
+		ZS.social.ShareImage(new Texture2D(4, 4));
+		Play.Run("click Popup Accept", "frames 1");
+		Assert.False(FB.IsLoggedIn);
+		Assert.False(Play.Logged("Exception"));
+		FB.CancelLogin = false;
+
+		Play.Run("click Stat ShareScore");
 		Assert.Equal("Capture screen and share to facebook?", Play.Text("Popup/Message"));
 		Play.Run("click Popup Accept");
 		Assert.Equal("Need to Log in with Facebook", Play.Text("Popup/Message"));

@@ -132,6 +132,10 @@ public class RoundTests
 
 		// Body and leg: x (1 + quick kills); head: x (headshot chain + quick kills), with the head effect.
 		DamageManager body = Zombie(0, 30), leg = Zombie(4, 30), head = Zombie(8, 30);
+		// A wall stands between the first kill and the snapshot camera's place (it leaves no ragdoll).
+		body.DeadRagdoll = null;
+		new GameObject("Wall").AddComponent<BoxCollider>().size = new Vector3(3, 3, 0.2f);
+		GameObject.Find("Wall").transform.position = new Vector3(0, 0.3f, 28.5f);
 		Assert.Equal(202, Shot(body, "Untagged"));
 		Assert.Equal(303, Shot(leg, "Leg"));
 		Assert.Equal(404, Shot(head, "Head"));
@@ -143,9 +147,11 @@ public class RoundTests
 		Assert.Equal(0.1f, Time.timeScale);
 		Assert.True(niceShot.IsSnaped);
 
-		// The snapshot is taken; the ragdolls go back to the pool after the options' ragdoll time.
+		// The snapshot is taken from in front of the wall; the ragdolls go back to the pool after the
+		// options' ragdoll time.
 		Play.Run("frames 200");
 		Assert.NotNull(ZS.gameData.NiceSnapShot);
+		Assert.InRange(niceShot.transform.position.z, 28.6f, 30f);
 		Assert.Empty(Object.FindObjectsOfType<RagdollController>());
 	}
 
@@ -249,9 +255,18 @@ public class RoundTests
 		Assert.Equal(2, shells.Length);
 		Assert.All(shells, s => Assert.False(s.GetComponent<AudioSource>().enabled));
 		Assert.Equal(2, Count("Corpse(Clone)"));
+		Object.FindObjectOfType<ItemSpawner>().Runtime = true;
 		ZS.gameData.LaserPoint = true;
 		Play.Run("frames 1");
 		Assert.InRange(Vector3.Distance(GameObject.Find("LaserDot").transform.position, GameObject.Find("Barrel").transform.position), 0.5f, 1.5f);
+		// With no game data the pointer keeps tracking.
+		GameObject dot = GameObject.Find("LaserDot");
+		dot.SetActive(false);
+		GameData data = ZS.gameData;
+		ZS.gameData = null;
+		Object.FindObjectOfType<LaserPointer>().SendMessage("Update", SendMessageOptions.RequireReceiver);
+		ZS.gameData = data;
+		Assert.True(dot.activeSelf);
 		Assert.Equal(0.25f, GameObject.Find("Music").GetComponent<AudioSource>().volume);
 		Assert.False(GameObject.Find("WallLeft"));
 		Assert.NotNull(GameObject.Find("Walls").GetComponent<MeshFilter>().sharedMesh);
@@ -263,6 +278,8 @@ public class RoundTests
 		Assert.NotEqual(swing, GameObject.Find("Flag").transform.eulerAngles.z);
 		Assert.DoesNotContain(Object.FindObjectsOfType<ObjectPool>(), p => p.Active && p.GetComponent<ShellDrop>());
 		Assert.NotEqual(0, Count("ShellHit(Clone)"));
+		// The crates spawner at run time: two more each 3 s.
+		Assert.Equal(4, Count("Corpse(Clone)"));
 		Assert.True(Object.FindObjectOfType<RespawnObject>().ObjectSpawner[0].transform.position.y > 15);
 		Assert.True(GameObject.Find("Blocker1"));
 		Assert.False(GameObject.Find("Blocker2"));

@@ -81,11 +81,15 @@ namespace Facebook.Unity
 		public static readonly Dictionary<string, (string name, long score)> Scores = new Dictionary<string, (string name, long score)>();
 		public static readonly List<FBPost> Posts = new List<FBPost>();
 
+		// Set by a test's own call: the user cancels each login dialog.
+		public static bool CancelLogin;
+
 		public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
 
 		public static void Reset()
 		{
 			AccessToken.CurrentAccessToken = null;
+			CancelLogin = false;
 			Scores.Clear();
 			Posts.Clear();
 		}
@@ -112,6 +116,11 @@ namespace Facebook.Unity
 
 		static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
+			if (CancelLogin)
+			{
+				callback?.Invoke(new Result(new Dictionary<string, object> { ["cancelled"] = true }));
+				return;
+			}
 			var token = AccessToken.CurrentAccessToken ?? new AccessToken { UserId = LocalUserId };
 			token.permissions.AddRange(permissions.Except(token.permissions));
 			AccessToken.CurrentAccessToken = token;
@@ -168,10 +177,7 @@ namespace Facebook.Unity
 				return new Result(new Dictionary<string, object> { ["success"] = true });
 			}
 			if (path == "me/score" && method == HttpMethod.GET)
-			{
-				long score = Scores.TryGetValue(me, out var mine) ? mine.score : 0;
-				return ScoreList(new[] { (me, LocalUserName, score) });
-			}
+				return ScoreList(Scores.Where(s => s.Key == me).Select(s => (s.Key, s.Value.name, s.Value.score)));
 			if (path == "app/scores" && method == HttpMethod.GET)
 				return ScoreList(Scores.OrderByDescending(s => s.Value.score).Select(s => (s.Key, s.Value.name, s.Value.score)));
 			if (path == "me/photos" && method == HttpMethod.POST)

@@ -134,8 +134,9 @@ public class RoundTests
 		DamageManager body = Zombie(0, 30), leg = Zombie(4, 30), head = Zombie(8, 30);
 		// A wall stands between the first kill and the snapshot camera's place (it leaves no ragdoll).
 		body.DeadRagdoll = null;
-		new GameObject("Wall").AddComponent<BoxCollider>().size = new Vector3(3, 3, 0.2f);
-		GameObject.Find("Wall").transform.position = new Vector3(0, 0.3f, 28.5f);
+		GameObject wall = new GameObject("Wall");
+		wall.transform.position = new Vector3(0, 0.3f, 28.5f);
+		wall.AddComponent<BoxCollider>().size = new Vector3(3, 3, 0.2f);
 		Assert.Equal(202, Shot(body, "Untagged"));
 		Assert.Equal(303, Shot(leg, "Leg"));
 		Assert.Equal(404, Shot(head, "Head"));

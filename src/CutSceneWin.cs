@@ -62,7 +62,7 @@ public class CutSceneWin : MonoBehaviour {
         var shoot = ZS.gameData.ShootCountOnce;
         var hit = ZS.gameData.HitCountOnce;
         // Whole percent, truncated. For example, 45 hits from 60 shots gives 75.
-        var acc = (int)(100f * ( (float)hit/(float)shoot));
+        var acc = (int)(100f * ( (float)hit/shoot));
 
         var headshot = ZS.gameData.HeadShotOnce;
 
@@ -80,7 +80,7 @@ public class CutSceneWin : MonoBehaviour {
         // 0.75 gives 2, and below 0.55 gives 1. For example, 30 headshots in 50 kills is 0.6,
         // which gives 2.
         int star = 4;
-        float star3Percent = (float)headshot / (float)ZS.gameData.KillSaveOnce;
+        float star3Percent = (float)headshot / ZS.gameData.KillSaveOnce;
 
         if(star3Percent < 0.8f)
         {

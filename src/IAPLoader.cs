@@ -82,7 +82,7 @@ public class IAPLoader : MonoBehaviour
 			int abnum = 0;	
 			for(int i=0;i<ZS.iap.IAPs.Length;i++)
 			{
-				GameObject newitem = GameObject.Instantiate(itemInstance.gameObject,Vector3.zero,Quaternion.identity) as GameObject;
+				GameObject newitem = GameObject.Instantiate(itemInstance.gameObject,Vector3.zero,Quaternion.identity);
 				newitem.transform.SetParent(Canvas.transform);
 				IAPInstance inst = newitem.GetComponent<IAPInstance>();
 				if(inst)

@@ -126,7 +126,7 @@ public class ItemLoader : MonoBehaviour
 					if(draw)
 					{
 				
-						GameObject newitem = GameObject.Instantiate(itemInstance.gameObject,Vector3.zero,Quaternion.identity) as GameObject;
+						GameObject newitem = GameObject.Instantiate(itemInstance.gameObject,Vector3.zero,Quaternion.identity);
 						newitem.transform.SetParent(Canvas.transform);
 						ItemInstance inst = newitem.GetComponent<ItemInstance>();
 						if(inst)

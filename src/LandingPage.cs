@@ -77,7 +77,7 @@ public class LandingPage : MonoBehaviour
         int allshot = ZS.gameData.ShootCountOnce;
         int allhit = ZS.gameData.HitCountOnce;
         // Truncated to whole percent; zero shots shows 0 instead of dividing by zero.
-        accuracy = allshot > 0 ? (int)(100f * ((float)allhit / (float)allshot)) : 0;
+        accuracy = allshot > 0 ? (int)(100f * ((float)allhit / allshot)) : 0;
 
         // Distance bonuses come after the gold rate, so they are not scaled, and they stack: over
         // 80 adds 230.

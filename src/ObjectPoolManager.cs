@@ -64,7 +64,7 @@ public class ObjectPoolManager : MonoBehaviour
 
         // New objects take the prefab's rotation here; the requested rotation reaches them through
         // OnSpawn.
-        GameObject temObj = Object.Instantiate(obj.gameObject, position, obj.transform.rotation) as GameObject;
+        GameObject temObj = Object.Instantiate(obj.gameObject, position, obj.transform.rotation);
 
         ObjectPool objPool = temObj.GetComponent<ObjectPool>();
         if (objPool != null)
@@ -99,7 +99,7 @@ public class ObjectPoolManager : MonoBehaviour
             }
         }
 
-        GameObject temObj = Object.Instantiate(obj.gameObject, position, obj.transform.rotation) as GameObject;
+        GameObject temObj = Object.Instantiate(obj.gameObject, position, obj.transform.rotation);
 
         ObjectPool objPool = temObj.GetComponent<ObjectPool>();
         if (objPool != null)

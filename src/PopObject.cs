@@ -45,7 +45,7 @@ public class PopObject : MonoBehaviour
                     }
                     else
                     {
-                        obj = Instantiate(Objects[Random.Range(0, Objects.Length)], transform.position + new Vector3(Random.Range(-Area, Area), 0, Random.Range(-Area, Area)), Random.rotation) as GameObject;
+                        obj = Instantiate(Objects[Random.Range(0, Objects.Length)], transform.position + new Vector3(Random.Range(-Area, Area), 0, Random.Range(-Area, Area)), Random.rotation);
                         Destroy(obj, LifeTime);
                     }
 

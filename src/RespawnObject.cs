@@ -52,7 +52,7 @@ public class RespawnObject : MonoBehaviour {
             {
 
                 // New objects appear 20 units above the saved spot.
-                ObjectSpawner[i] = (GameObject)Instantiate(ObjectSpawn.gameObject, Positions[i] + new Vector3(0, 20, 0), ObjectSpawn.transform.rotation);
+                ObjectSpawner[i] = Instantiate(ObjectSpawn.gameObject, Positions[i] + new Vector3(0, 20, 0), ObjectSpawn.transform.rotation);
                 Rigidbody rFX = ObjectSpawner[i].GetComponent<Rigidbody>();
 
                 if (rFX)

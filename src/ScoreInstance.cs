@@ -21,7 +21,7 @@ public class ScoreInstance : MonoBehaviour
             ZS.social.LoadFriendImgFromID(id, (pictureTexture) => {
                 if (pictureTexture != null && ProfileIMG != null)
                 {
-                    ProfileIMG.texture = pictureTexture as Texture2D;
+                    ProfileIMG.texture = pictureTexture;
                 }
                 });
 

@@ -42,7 +42,7 @@ public class ShellDrop : MonoBehaviour
 
         if (ParticleHit)
         {
-            GameObject o = Instantiate(ParticleHit, transform.position, transform.rotation) as GameObject;
+            GameObject o = Instantiate(ParticleHit, transform.position, transform.rotation);
             // The spawned hit effect is destroyed after three seconds.
             Destroy(o, 3.0f);
         }

@@ -110,7 +110,7 @@ public class SocialLoader : MonoBehaviour {
 		int index = 0;
 		for(int i = 0; i < ZS.social.ScoreManager.Players.Length; i++)
 		{
-			GameObject gameobjectInstance=(GameObject) Instantiate (itemInstance.gameObject, Vector3.zero, Quaternion.identity);
+			GameObject gameobjectInstance= Instantiate (itemInstance.gameObject, Vector3.zero, Quaternion.identity);
 			
 			gameobjectInstance.transform.SetParent(Canvas.transform);
 			

@@ -15,7 +15,7 @@ public class SolderDead : MonoBehaviour {
     public void Dead() {
         if (DeadBody)
         {
-            GameObject go = (GameObject)Instantiate(DeadBody, transform.position, transform.rotation);            
+            GameObject go = Instantiate(DeadBody, transform.position, transform.rotation);            
             CopyTransformsRecurse(transform, go);
         }
 

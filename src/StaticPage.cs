@@ -22,7 +22,7 @@ public class StaticPage : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if ((bool)ZS.social)
+		if (ZS.social)
 		{
 			ZS.social.ScoreManager.ReloadScoreboard(string.Empty);
 		}
@@ -42,14 +42,14 @@ public class StaticPage : MonoBehaviour
 		// hits from 3 shots shows 66, not 67.
 		if (ZS.gameData.ShootCountSave > 0)
 		{
-			num = (int)(100f * ((float)ZS.gameData.HitCountSave / (float)ZS.gameData.ShootCountSave));
+			num = (int)(100f * ((float)ZS.gameData.HitCountSave / ZS.gameData.ShootCountSave));
 		}
 		Accuracy.text = num + " %";
 	}
 
 	public void FacebookLogin()
 	{
-		if ((bool)ZS.social)
+		if (ZS.social)
 		{
 			ZS.social.Login();
 		}
@@ -57,7 +57,7 @@ public class StaticPage : MonoBehaviour
 
 	public void RateApp()
 	{
-		if ((bool)ZS.social)
+		if (ZS.social)
 		{
 			ZS.social.RateApp();
 		}
@@ -65,7 +65,7 @@ public class StaticPage : MonoBehaviour
 
 	public void ShareScore()
 	{
-		if ((bool)ZS.social)
+		if (ZS.social)
 		{
 			ZS.social.ShareScore();
 		}
@@ -75,7 +75,7 @@ public class StaticPage : MonoBehaviour
 	{
 		// These run every frame so the buttons follow login changes. Login shows only when logged
 		// out, and Share only when logged in.
-		if ((bool)ZS.social)
+		if (ZS.social)
 		{
 			if (LoginButton != null)
 			{

@@ -5,7 +5,7 @@ public class Tips : MonoBehaviour
 {
 	public Text text;
 
-    [TextAreaAttribute]
+    [TextArea]
 	public string[] TipsList;
 
 	private void Start()

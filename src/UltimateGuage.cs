@@ -14,7 +14,7 @@ public class UltimateGuage : MonoBehaviour
 
     private void Update()
 	{
-		if ((bool)Bar && (bool)BarBG)
+		if (Bar && BarBG)
 		{
             // Fill is background width times specialcount over specialcountMax. It shows full
             // while a special bullet is in use.

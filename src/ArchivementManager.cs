@@ -14,13 +14,11 @@ public class ArchivementManager : MonoBehaviour {
     void Start () {
         // Add throws on a duplicate ID among the inspector entries. Null entries are skipped.
         Archive = new Dictionary<string, Archivement>();
-        var moneyreward = 0;
 		for (int i = 0; i < Archinvements.Length; i ++)
         {
             if (Archinvements[i] != null)
             {
                 Archive.Add(Archinvements[i].ID, Archinvements[i]);
-                moneyreward += Archinvements[i].MoneyReward;
             }
         }
 

@@ -49,7 +49,7 @@ public class DeadPool : MonoBehaviour {
         foreach(ObjectPoolTmp tmp in usedTmp)
         {
             // Type must be a valid DeadBody index. Each call recreates every saved corpse again.
-            GameObject deadPool = Instantiate(DeadBody[tmp.Type].gameObject,tmp.Position,tmp.Rotation);
+            Instantiate(DeadBody[tmp.Type].gameObject,tmp.Position,tmp.Rotation);
         }        
     }
 

@@ -123,7 +123,7 @@ public class EnemyMecanim : MonoBehaviour {
 		RaycastHit hit;
 		// The ray starts 0.2 up and one unit behind the enemy and runs 3 units forward. It
 		// therefore reaches about 2 units ahead of the enemy.
-		if(Physics.Raycast(transform.position + Vector3.up * 0.2f - transform.transform.forward, transform.forward, out hit, 3f))
+		if(Physics.Raycast(transform.position + Vector3.up * 0.2f - transform.forward, transform.forward, out hit, 3f))
 		{
 			if(hit.collider.CompareTag(TargetTag))
 			{

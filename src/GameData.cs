@@ -217,8 +217,7 @@ public class GameData : MonoBehaviour
 
         if (PlayerPrefs.HasKey("AC"))
         {
-            int load = 0;
-            load = PlayerPrefs.GetInt("AC");
+            int load = PlayerPrefs.GetInt("AC");
             if (load == 1)
             {
                 ZS.gameData.ActionCamEnable = true;

@@ -102,7 +102,7 @@ public class ItemManager : MonoBehaviour
 
                     // The encrypted copy is rewritten from the new plain value, and SaveMoney
                     // stores it below.
-                    ZS.gameData.Money -= (cost);
+                    ZS.gameData.Money -= cost;
                     ZS.gameData.MoneyEncrypt = ZS.gameData.aes.Encrypt(ZS.gameData.Money.ToString());
                     // Experience comes from the base Price, not from the cost paid.
                     ZS.gameData.ApplyEXP(Items[i].Price);
@@ -366,7 +366,7 @@ public class ItemManager : MonoBehaviour
         {
             for (int i = 0; i < Items.Length; i++)
             {
-                if ((Items[i] == item))
+                if (Items[i] == item)
                 {
                     Items[i].isUsed = use;
                 }
@@ -381,7 +381,7 @@ public class ItemManager : MonoBehaviour
     {
         for (int i = 0; i < Items.Length; i++)
         {
-            if ((Items[i] == item))
+            if (Items[i] == item)
             {
                 return Items[i].isUsed;
             }

@@ -166,11 +166,11 @@ public class LandingPage : MonoBehaviour
         if (ZS.social)
         {
             if (LoginButton != null)
-                LoginButton.SetActive((!ZS.social.IsFBLogedIn()));
+                LoginButton.SetActive(!ZS.social.IsFBLogedIn());
 
 
             if (ShareButton != null)
-                ShareButton.SetActive((ZS.social.IsFBLogedIn()));
+                ShareButton.SetActive(ZS.social.IsFBLogedIn());
         }
 
         // Counters ease 10% toward the target per frame and snap once within 10, because the int

@@ -110,7 +110,7 @@ public class RagdollController : MonoBehaviour {
 			rg.isKinematic = !isenabled;
 		}
 			
-		foreach(Transform child in dst.transform)
+		foreach(Transform child in dst)
 		{
 			EnableRagdoll(child, isenabled);
 		}

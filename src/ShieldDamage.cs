@@ -57,7 +57,7 @@ public class ShieldDamage : MonoBehaviour
     {
         if (DeadObject)
         {
-            GameObject deadFx = (GameObject)GameObject.Instantiate(DeadObject, transform.position, transform.rotation);
+            Instantiate(DeadObject, transform.position, transform.rotation);
         }
     }
 

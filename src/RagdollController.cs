@@ -104,8 +104,8 @@ public class RagdollController : MonoBehaviour {
 			{
 				// Velocities are cleared before the body goes kinematic, so no leftover motion
 				// remains.
-				rg.velocity = new Vector3(0,0,0);
-				rg.angularVelocity = new Vector3(0,0,0);
+				rg.velocity = Vector3.zero;
+				rg.angularVelocity = Vector3.zero;
 			}
 			rg.isKinematic = !isenabled;
 		}

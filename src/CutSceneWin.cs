@@ -80,24 +80,24 @@ public class CutSceneWin : MonoBehaviour {
         // 0.75 gives 2, and below 0.55 gives 1. For example, 30 headshots in 50 kills is 0.6,
         // which gives 2.
         int star = 4;
-        float star3Percent = (float)headshot / ZS.gameData.KillSaveOnce;
+        float headshotRatio = (float)headshot / ZS.gameData.KillSaveOnce;
 
-        if(star3Percent < 0.8f)
+        if(headshotRatio < 0.8f)
         {
             star = 3;
         }
 
-        if(star3Percent < 0.75f)
+        if(headshotRatio < 0.75f)
         {
             star = 2;
         }
 
-        if(star3Percent < 0.65f)
+        if(headshotRatio < 0.65f)
         {
             star = 2;
         }
 
-        if(star3Percent < 0.55f)
+        if(headshotRatio < 0.55f)
         {
             star = 1;
         }

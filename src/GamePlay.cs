@@ -437,16 +437,16 @@ public class GamePlay : MonoBehaviour {
 
 
 				doubulekillcount++;
-				// clps counts all kills from this shot, so the first repeat shows X2.
-				int clps = doubulekillcount+1;
-				HudFX.AddActionTextTmp("Multiple kills X"+clps);
-				if(clps>=5){
+				// shotkills counts all kills from this shot, so the first repeat shows X2.
+				int shotkills = doubulekillcount+1;
+				HudFX.AddActionTextTmp("Multiple kills X"+shotkills);
+				if(shotkills>=5){
 					ZS.archivement.GetUnlockingTmp("ar9");
 				}
-				if(clps>=10){
+				if(shotkills>=10){
 					ZS.archivement.GetUnlockingTmp("ar10");
 				}
-				if(clps>=20){
+				if(shotkills>=20){
 					ZS.archivement.GetUnlockingTmp("ar11");
 				}
 

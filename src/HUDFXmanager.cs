@@ -17,7 +17,7 @@ public class HUDFXmanager : MonoBehaviour
 	public ParticleSystem ShootFX;
 	
 	private string tmpText = string.Empty;
-	private bool Tmp;
+	private bool hasTmpText;
 	public float PitchDuration = 3.0f;
 
 	// Start is called before the first frame update
@@ -66,7 +66,7 @@ public class HUDFXmanager : MonoBehaviour
 	public void AddActionTextTmp(string text)
 	{
 		tmpText = text;
-		Tmp = true;
+		hasTmpText = true;
 	}
 
 	// Update is called once per frame
@@ -85,14 +85,14 @@ public class HUDFXmanager : MonoBehaviour
 			}
 		}
 
-		if(Tmp)
+		if(hasTmpText)
 		{
 			if(ActionText)
 			{
 				ActionText.AddActionText(tmpText);
 				tmpText = string.Empty;
 			}
-			Tmp = false;
+			hasTmpText = false;
 		}
 
 		if(Time.time > timeTmp + PitchDuration)

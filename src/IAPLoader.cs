@@ -79,7 +79,7 @@ public class IAPLoader : MonoBehaviour
 		if(ZS.iap != null)
 		{	
 			ClearCanvas();	
-			int abnum = 0;	
+			int drawn = 0;	
 			for(int i=0;i<ZS.iap.IAPs.Length;i++)
 			{
 				GameObject newitem = GameObject.Instantiate(itemInstance.gameObject,Vector3.zero,Quaternion.identity);
@@ -99,7 +99,7 @@ public class IAPLoader : MonoBehaviour
 				if(rectTrans)
 				{
 					
-					rectTrans.anchoredPosition = new Vector2((itemInstance.sizeDelta.x + 5) *abnum ,0);
+					rectTrans.anchoredPosition = new Vector2((itemInstance.sizeDelta.x + 5) *drawn ,0);
 					rectTrans.anchoredPosition3D = new Vector3(rectTrans.anchoredPosition3D.x,rectTrans.anchoredPosition3D.y,0);
 					rectTrans.localScale = itemInstance.gameObject.transform.localScale;
 					
@@ -107,8 +107,8 @@ public class IAPLoader : MonoBehaviour
 
 				RectTransform canvasRectTrasnform = Canvas.gameObject.GetComponent<RectTransform>();
 				canvasRectTrasnform.anchoredPosition = new Vector2(0,0);
-				canvasRectTrasnform.sizeDelta = new Vector2((itemInstance.sizeDelta.x + 5) * (abnum + 1),canvasRectTrasnform.sizeDelta.y);
-				abnum++;
+				canvasRectTrasnform.sizeDelta = new Vector2((itemInstance.sizeDelta.x + 5) * (drawn + 1),canvasRectTrasnform.sizeDelta.y);
+				drawn++;
 			}
 		}
 

@@ -104,7 +104,7 @@ public class ItemLoader : MonoBehaviour
 		if(ZS.gameData != null)
 		{	
 			ClearCanvas();	
-			int abnum = 0;	
+			int drawn = 0;	
 			for(int i=0;i<ZS.itemManager.Items.Length;i++)
 			{
 				if(ZS.itemManager.Items[i].StoreType == storetype)
@@ -140,19 +140,19 @@ public class ItemLoader : MonoBehaviour
 						if(rectTrans)
 						{
 							
-							rectTrans.anchoredPosition = new Vector2((itemInstance.sizeDelta.x + 5) *abnum ,0);
+							rectTrans.anchoredPosition = new Vector2((itemInstance.sizeDelta.x + 5) *drawn ,0);
 							rectTrans.anchoredPosition3D = new Vector3(rectTrans.anchoredPosition3D.x,rectTrans.anchoredPosition3D.y,0);
 							rectTrans.localScale = itemInstance.gameObject.transform.localScale;
 							
 						}
-						abnum++;
+						drawn++;
 					}
 				}
 			}
 
 			RectTransform canvasRectTrasnform = Canvas.gameObject.GetComponent<RectTransform>();
 			canvasRectTrasnform.anchoredPosition = new Vector2(0,0);
-				canvasRectTrasnform.sizeDelta = new Vector2((itemInstance.sizeDelta.x + 5) * (abnum ),canvasRectTrasnform.sizeDelta.y);
+				canvasRectTrasnform.sizeDelta = new Vector2((itemInstance.sizeDelta.x + 5) * (drawn ),canvasRectTrasnform.sizeDelta.y);
 		}
 
 		latestType = storetype;

@@ -58,8 +58,8 @@ public class PopObject : MonoBehaviour
 
                     // The sphere is centred one unit below this object and sampled once per
                     // spawned object, so each body is pushed Num times per burst.
-                    Collider[] aroundc = Physics.OverlapSphere(transform.position - Vector3.up, ForceRedius);
-                    foreach (Collider col in aroundc)
+                    Collider[] colliders = Physics.OverlapSphere(transform.position - Vector3.up, ForceRedius);
+                    foreach (Collider col in colliders)
                     {
                         Rigidbody body = col.GetComponent<Rigidbody>();
                         if (body != null)

@@ -65,12 +65,12 @@ public class RagdollController : MonoBehaviour {
 			HeadFX.SetActive(false);
 	}
 
-	public void Setup(int deadsuffix)
+	public void Setup(int killtype)
 	{
 		if(Head)
 		{
 			// Only 2 hides the head and shows HeadFX. Every other value restores the head.
-			if(deadsuffix == 2)
+			if(killtype == 2)
 			{
 				Head.SetActive(false);
 				if(HeadFX) HeadFX.SetActive(true);
@@ -85,18 +85,18 @@ public class RagdollController : MonoBehaviour {
 	public void EnableRagdoll(Transform dst, bool isenabled)
 	{
 		Rigidbody rg = dst.GetComponent<Rigidbody>();
-		BoxCollider bm = dst.GetComponent<BoxCollider>();
-		CapsuleCollider bmm = dst.GetComponent<CapsuleCollider>();
-		SphereCollider bmmm = dst.GetComponent<SphereCollider>();
+		BoxCollider box = dst.GetComponent<BoxCollider>();
+		CapsuleCollider capsule = dst.GetComponent<CapsuleCollider>();
+		SphereCollider sphere = dst.GetComponent<SphereCollider>();
 
-		if(bm)
-		bm.enabled = isenabled;
+		if(box)
+		box.enabled = isenabled;
 
-		if(bmm)
-			bmm.enabled = isenabled;
+		if(capsule)
+			capsule.enabled = isenabled;
 
-		if(bmmm)
-			bmmm.enabled = isenabled;
+		if(sphere)
+			sphere.enabled = isenabled;
 
 		if(rg)
 		{

@@ -8,8 +8,8 @@ public class RagdollForce : MonoBehaviour {
 	void Start () {
 		// Every rigidbody in the hierarchy, including this object's own, gets the same velocity
 		// once at Start.
-		Rigidbody[] clones = gameObject.GetComponentsInChildren<Rigidbody>();
-		foreach(Rigidbody r in clones) {
+		Rigidbody[] bodies = gameObject.GetComponentsInChildren<Rigidbody>();
+		foreach(Rigidbody r in bodies) {
 			r.velocity = startingVelocity;
 		}
 	}

@@ -53,12 +53,12 @@ public class RespawnObject : MonoBehaviour {
 
                 // New objects appear 20 units above the saved spot.
                 ObjectSpawner[i] = Instantiate(ObjectSpawn.gameObject, Positions[i] + new Vector3(0, 20, 0), ObjectSpawn.transform.rotation);
-                Rigidbody rFX = ObjectSpawner[i].GetComponent<Rigidbody>();
+                Rigidbody body = ObjectSpawner[i].GetComponent<Rigidbody>();
 
-                if (rFX)
+                if (body)
                 {
                     // Random spin on each axis; integer Range gives -100 to 99.
-                    rFX.AddTorque(new Vector3(Random.Range(-100, 100), Random.Range(-100, 100), Random.Range(-100, 100)));
+                    body.AddTorque(new Vector3(Random.Range(-100, 100), Random.Range(-100, 100), Random.Range(-100, 100)));
 
                 }
 

@@ -114,18 +114,18 @@ public class SocialLoader : MonoBehaviour {
 			
 			gameobjectInstance.transform.SetParent(Canvas.transform);
 			
-			ScoreInstance itin = gameobjectInstance.GetComponent<ScoreInstance>();
+			ScoreInstance inst = gameobjectInstance.GetComponent<ScoreInstance>();
 			
-			if(itin)
+			if(inst)
 			{
                 // The "##,000" format pads to at least three digits and groups thousands. For
                 // example, 5 gives "005" and 12345 gives "12,345".
-                itin.Score.text = ZS.social.ScoreManager.Players[i].SCORE.ToString("##,000");
+                inst.Score.text = ZS.social.ScoreManager.Players[i].SCORE.ToString("##,000");
 
-                itin.Name.text = ZS.social.ScoreManager.Players[i].USERNAME;
-				itin.Rank.text = ZS.social.ScoreManager.Players[i].RANK.ToString() + ".";
-				itin.LoadFBImage(ZS.social.ScoreManager.Players[i].UID);
-				itin.OwnerTab.SetActive(ZS.social.ScoreManager.Players[i].IsPlayer);
+                inst.Name.text = ZS.social.ScoreManager.Players[i].USERNAME;
+				inst.Rank.text = ZS.social.ScoreManager.Players[i].RANK.ToString() + ".";
+				inst.LoadFBImage(ZS.social.ScoreManager.Players[i].UID);
+				inst.OwnerTab.SetActive(ZS.social.ScoreManager.Players[i].IsPlayer);
 			}
 			
 			RectTransform rect = gameobjectInstance.GetComponent<RectTransform>();
@@ -141,13 +141,13 @@ public class SocialLoader : MonoBehaviour {
 				rect.localScale =  itemInstance.gameObject.transform.localScale;
 			}
 			
-			RectTransform rectder =  Canvas.gameObject.GetComponent<RectTransform>();
+			RectTransform canvasRect =  Canvas.gameObject.GetComponent<RectTransform>();
 			
 			
 			// The content is offset by the player's row index times the item height. Its height
 			// grows by the item height plus 5 per row, so 3 rows of 50 give 165.
-			rectder.anchoredPosition = new Vector2( 0, (ZS.social.ScoreManager.indexplayer) * (itemInstance.sizeDelta.y));
-			rectder.sizeDelta = new Vector2(rectder.sizeDelta.x, (itemInstance.sizeDelta.y + 5) * (index + 1));
+			canvasRect.anchoredPosition = new Vector2( 0, (ZS.social.ScoreManager.indexplayer) * (itemInstance.sizeDelta.y));
+			canvasRect.sizeDelta = new Vector2(canvasRect.sizeDelta.x, (itemInstance.sizeDelta.y + 5) * (index + 1));
 			index++;
 		}
 		

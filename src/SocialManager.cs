@@ -797,9 +797,9 @@ public class SocialManager : MonoBehaviour
     /// Removes characters that would break the comma-separated server payload or markup in text. An
     /// empty input returns empty.
     /// </summary>
-    string SafeName(string _enter)
+    string SafeName(string text)
     {
-        string s = _enter;
+        string s = text;
         string[] remove = { "<", ">", ",", "|", "'" };
         for (int i = 0; i < remove.Length; i++)
         {

@@ -37,14 +37,14 @@ public class StaticPage : MonoBehaviour
 		Score.text = ZS.gameData.HighScore.ToString("##,000");
 		Combo.text = ZS.gameData.MaxCombo.ToString();
 		Longest.text = ZS.gameData.MaxDistanceOnce + " Meter."; 
-		int num = 0;
+		int accuracy = 0;
 		// With no shots, accuracy stays 0 and avoids dividing by zero. The cast truncates, so 2
 		// hits from 3 shots shows 66, not 67.
 		if (ZS.gameData.ShootCountSave > 0)
 		{
-			num = (int)(100f * ((float)ZS.gameData.HitCountSave / ZS.gameData.ShootCountSave));
+			accuracy = (int)(100f * ((float)ZS.gameData.HitCountSave / ZS.gameData.ShootCountSave));
 		}
-		Accuracy.text = num + " %";
+		Accuracy.text = accuracy + " %";
 	}
 
 	public void FacebookLogin()

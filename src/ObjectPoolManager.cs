@@ -49,15 +49,15 @@ public class ObjectPoolManager : MonoBehaviour
             return null;
         }
 
-        foreach (ObjectPool prefab in usedObject)
+        foreach (ObjectPool pooled in usedObject)
         {
-            if (prefab != null)
+            if (pooled != null)
             {
                 // The first tracked object with a matching Prefab and Active false is reused.
-                if (prefab.Prefab.gameObject == obj.gameObject && !prefab.Active)
+                if (pooled.Prefab.gameObject == obj.gameObject && !pooled.Active)
                 {
-                    prefab.OnSpawn(position, obj.transform.localScale, rotation, obj, lifeTime);
-                    return prefab.gameObject;
+                    pooled.OnSpawn(position, obj.transform.localScale, rotation, obj, lifeTime);
+                    return pooled.gameObject;
                 }
             }
         }
@@ -87,14 +87,14 @@ public class ObjectPoolManager : MonoBehaviour
             return null;
         }
 
-        foreach (ObjectPool prefab in usedObject)
+        foreach (ObjectPool pooled in usedObject)
         {
-            if (prefab != null)
+            if (pooled != null)
             {
-                if (prefab.Prefab.gameObject == obj.gameObject && !prefab.Active)
+                if (pooled.Prefab.gameObject == obj.gameObject && !pooled.Active)
                 {
-                    prefab.OnSpawn(position, obj.transform.localScale, rotation, obj, -1);
-                    return prefab.gameObject;
+                    pooled.OnSpawn(position, obj.transform.localScale, rotation, obj, -1);
+                    return pooled.gameObject;
                 }
             }
         }

@@ -3,9 +3,6 @@ using System.Xml.Serialization;
 using NET.EarthwormGames.NativeXML;
 using System.Collections.Generic;
 
-#if !(UNITY_WINRT)
-#endif
-
 public class ScoreManager : MonoBehaviour
 {
     #region Public fields

@@ -10,7 +10,7 @@ using Facebook.Unity;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 14-16: the leaderboard from the game server, the server calls at start, Facebook.</summary>
+/// <summary>The leaderboard from the game server, the server calls at start, Facebook.</summary>
 public class OnlineTests : IDisposable
 {
 	/// <summary>The server stand-in's program on a free loopback port; Requests holds what it logged.</summary>
